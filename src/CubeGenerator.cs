@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CubeGenerator : MonoBehaviour
+{
+    // The endless mode's rooms so far.
+    public int currentRooms;
+}
