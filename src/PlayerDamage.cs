@@ -31,6 +31,7 @@ public class PlayerDamage : MonoBehaviour {
 
         
         uigame.SetHP(health);
+        noise.GetComponent<MeshRenderer>().material.color = new Color(1f, green, blue, color);
         if (health > 30){
             // Pitch rises as health falls: 100 hp gives 0.8 and 50 gives 1.6. At 30 or below, the
             // last pitch is kept.
