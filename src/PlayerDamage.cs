@@ -22,7 +22,7 @@ public class PlayerDamage : MonoBehaviour {
     public bool dead;
     
     void Start (){
-       uigame = (UIGame)FindObjectOfType (typeof(UIGame));
+       uigame = FindObjectOfType<UIGame>();
        noise = GameObject.FindGameObjectWithTag("Noise");
     }
     
@@ -41,7 +41,7 @@ public class PlayerDamage : MonoBehaviour {
             }
         }
         // Falling below y = -50 counts as death.
-        if (transform.gameObject.transform.position.y <= -50){
+        if (transform.position.y <= -50){
             Dead();   
         }
     }
@@ -53,7 +53,7 @@ public class PlayerDamage : MonoBehaviour {
             Dead();   
             lifeFlag = false;
         }
-        Instantiate(blood, transform.gameObject.transform.position, transform.gameObject.transform.rotation);    
+        Instantiate(blood, transform.position, transform.rotation);    
     }
     
     void OnTriggerEnter(Collider col){
@@ -82,12 +82,11 @@ public class PlayerDamage : MonoBehaviour {
     
     public void Dead(){
        uigame.SetHP(0f);
-       Quaternion set = new Quaternion(transform.gameObject.transform.rotation.x, -90f, transform.gameObject.transform.rotation.z, transform.gameObject.transform.rotation.w);
-       GameObject deadInscrance = (GameObject)Instantiate(deadReplacement, transform.gameObject.transform.position, deadReplacement.transform.rotation);
+       Instantiate(deadReplacement, transform.position, deadReplacement.transform.rotation);
        EndlessModeSaver();
        // The level is reported lost 4 s after death.
        Invoke("Lose",4f);
-       transform.gameObject.active = false;
+       gameObject.active = false;
        
     }
     
