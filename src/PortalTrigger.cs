@@ -7,11 +7,11 @@ public class PortalTrigger : MonoBehaviour {
 
     private int coins;
     public AudioSource hearthsound;
-    UIGame uIgame;
+    UIGame uigame;
     private bool flag = true;
     void Start()
     {
-        uIgame = FindObjectOfType<UIGame>();
+        uigame = FindObjectOfType<UIGame>();
         hearthsound = GameObject.Find("hearth").GetComponent<AudioSource>();
     }
 
@@ -43,7 +43,7 @@ public class PortalTrigger : MonoBehaviour {
                 }
                 PlayerPrefs.SetInt("EndlessEnabled", 1);
             }
-			uIgame.Complete(true,3);
+			uigame.Complete(true,3);
             flag = false;
 			}
 
