@@ -15,9 +15,9 @@ public class SlotMachine : MonoBehaviour {
 	private int rand2;
 	private int rand3;
 	private int tick;
-	private int ticketCount;
+	private int rollCount;
 	private bool playableFlag = false;
-	private bool pulFlag = false;
+	private bool pullFlag = false;
 	
 	[System.Serializable]
 	public class AudioClips
@@ -44,7 +44,7 @@ public class SlotMachine : MonoBehaviour {
 
 	private GameObject player;
 	private float distance;
-	private MeshRenderer[] materials;	
+	private MeshRenderer[] renderers;	
 	
 	public Shader toon;
 	public Shader specular;
@@ -61,7 +61,7 @@ public class SlotMachine : MonoBehaviour {
 		public void Pull()
 		{
 			animation.Play("pool");
-			pulFlag = true;
+			pullFlag = true;
 		}
 		
 		public void PullSound()
@@ -77,8 +77,8 @@ public class SlotMachine : MonoBehaviour {
 		{ 
 			if( playableFlag == false )
 			{ 
-				ticketCount = Random.Range(20, 50);
-				pulFlag = false;
+				rollCount = Random.Range(20, 50);
+				pullFlag = false;
 				playableFlag = true;
 			}	  
 		}
@@ -90,7 +90,7 @@ public class SlotMachine : MonoBehaviour {
 		void OnMouseUp()
 		{
 			distance = Vector3.Distance(player.transform.position, gameObject.transform.position); 
-			if( distance < 11 && player.GetComponent<CoinController>().coinCount != 0 && playableFlag == false  && pulFlag == false  ) 
+			if( distance < 11 && player.GetComponent<CoinController>().coinCount != 0 && playableFlag == false  && pullFlag == false  ) 
 			{
 				player.GetComponent<CoinController>().DeleteCoin(1); 
 				Pull();			  
@@ -108,18 +108,18 @@ public class SlotMachine : MonoBehaviour {
 			
 			if( distance < 15 )
 			{
-				materials = GetComponentsInChildren<MeshRenderer>();
+				renderers = GetComponentsInChildren<MeshRenderer>();
 			
-				foreach( MeshRenderer mesh in materials)
+				foreach( MeshRenderer mesh in renderers)
 				{
 					mesh.material.shader = toon;
 				}
 				
 				if( distance < 10)
 				{
-					materials = GetComponentsInChildren<MeshRenderer>();
+					renderers = GetComponentsInChildren<MeshRenderer>();
 				
-					foreach( MeshRenderer mesh in materials)
+					foreach( MeshRenderer mesh in renderers)
 					{
 						mesh.material.shader = specular;
 					}
@@ -129,9 +129,9 @@ public class SlotMachine : MonoBehaviour {
 			
 			else
 			{
-				materials = GetComponentsInChildren<MeshRenderer>();
+				renderers = GetComponentsInChildren<MeshRenderer>();
 				
-				foreach( MeshRenderer mesh in materials)
+				foreach( MeshRenderer mesh in renderers)
 				{
 					mesh.material.shader = specular;
 				}
@@ -143,7 +143,7 @@ public class SlotMachine : MonoBehaviour {
 		if( playableFlag == true )
 		{
 			// While spinning, the reels reroll about every 0.1 seconds until the tick count
-			// reaches ticketCount.
+			// reaches rollCount.
 			if( Timer > 0) Timer -= Time.deltaTime;
 			  
 			if( Timer <= 0)
@@ -166,7 +166,7 @@ public class SlotMachine : MonoBehaviour {
 				 
 				tick = tick+1;
 				
-				if( tick >= ticketCount)
+				if( tick >= rollCount)
 				{
 					
 					// Stops at the first window that differs from the one before it, so reaching
