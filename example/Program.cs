@@ -23,33 +23,33 @@ public static class Program
 
     public static void Main()
     {
-        Job("1 Closing-walls trap");
+        Job("Closing-walls trap");
         Enter(scene.trap, scene.player);
         Show("player in: walls, scale", scene.walls[0].active, scene.trap.transform.localScale);
         Enter(scene.trap, scene.player, "OnTriggerExit");
         Show("player out: walls, scale", scene.walls[0].active, scene.trap.transform.localScale);
 
-        Job("2 Door sounds");
+        Job("Door sounds");
         scene.door.SendMessage("OpenDoor");
         scene.door.SendMessage("CloseDoor");
 
-        Job("3 Player name");
+        Job("Player name");
         scene.nameButton.GetComponent<UnityEngine.UI.InputField>().text = "Ann Lee";
         scene.nameButton.SendMessage("EnterPush");
         Show("dialogue name, Name", scene.player.GetComponent<PixelCrushers.DialogueSystem.OverrideActorName>().overrideName, PlayerPrefs.GetString("Name"));
 
-        Job("4 Scene button");
+        Job("Scene button");
         scene.sceneButton.SendMessage("Click");
         Show("menu state", MApplication.MenuState);
 
-        Job("5 Melee swing");
+        Job("Melee swing");
         scene.hammer.SendMessage("Attack");
         Frames(4, 0.25f);
         scene.hammer.SendMessage("StopAttack");
         Frames(4, 0.25f);
         scene.hammer.SendMessage("NormalState");
 
-        Job("6 Melee hit: crate, enemy, head, NPC, checker, door, nothing");
+        Job("Melee hit: crate, enemy, head, NPC, checker, door, nothing");
         var firePoint = scene.hammer.GetComponent<MeleeWeapon>().firePoint;
         foreach (var target in new[] { scene.crate, scene.enemy, scene.head, scene.npc, scene.checker, scene.door, scene.slot })
         {
@@ -58,7 +58,7 @@ public static class Program
         }
         Show("crate, NPC health, enemy left", scene.crate.GetComponent<DesEnviroment>().health, scene.npc.GetComponent<NPCStatus>().health, (bool)scene.enemy);
 
-        Job("7 Player health");
+        Job("Player health");
         var player = scene.player.GetComponent<PlayerDamage>();
         player.Damage(60);
         Frames(1);
@@ -67,7 +67,7 @@ public static class Program
         Frames(1);
         Show("healthBox: HUD, box left", scene.hud.hpText.text, (bool)scene.healthBox);
 
-        Job("8 Player death by falling, endless mode", 33);
+        Job("Player death by falling, endless mode", 33);
         PlayerPrefs.SetInt("HighScore", 5);
         scene.player.transform.position = new Vector3(0, -60, 0);
         Frames(1);
@@ -75,7 +75,7 @@ public static class Program
         Frames(45);
         Show("lose panel", scene.hud.losePanel.active);
 
-        Job("9 Damage noise");
+        Job("Damage noise");
         var noise = scene.noise.GetComponent<MeshRenderer>().material;
         scene.player.SendMessage("RedNoise");
         Frames(1);
@@ -84,11 +84,11 @@ public static class Program
         Frames(1);
         Show("overlay", noise.color);
 
-        Job("10 Portal");
+        Job("Portal");
         Enter(scene.portal, scene.player);
         Show("Coins, HammerTake, EndlessEnabled, win, stars", PlayerPrefs.GetInt("Coins"), PlayerPrefs.GetInt("HammerTake"), PlayerPrefs.GetInt("EndlessEnabled"), scene.hud.winPanel.active, scene.hud.stars.Count(s => s.active));
 
-        Job("11 Slot machine spin");
+        Job("Slot machine spin");
         scene.slot.SendMessage("OnMouseUp");
         Show("coins", scene.player.GetComponent<CoinController>().coinCount);
         scene.slot.SendMessage("PullSound");
@@ -97,7 +97,7 @@ public static class Program
 
         for (int prize = 0; prize < 4; prize++)
         {
-            Job("12 Slot machine prize " + prize);
+            Job("Slot machine prize " + prize);
             scene.slot.SendMessage("Win", prize);
             Frames(30);
             scene.player.active = false;
@@ -105,7 +105,7 @@ public static class Program
                 scene.player.GetComponent<CharacterMotor>().velocity, scene.machine.winStaff.electricity.active, scene.machine.winStaff.goldDeath.active, scene.machine.enabled, Count("healthpack"), Count("portalButton"), Count("coin"));
         }
 
-        Job("13 Slot machine look");
+        Job("Slot machine look");
         foreach (var z in new[] { 0f, -8f, -15f })
         {
             scene.player.transform.position = new Vector3(0, 0, z);
